@@ -1,5 +1,7 @@
 using System.Threading.Tasks;
+using TORVITRO.Framework.Core.Configuration;
 using TORVITRO.Framework.Core.Data;
+using TORVITRO.Framework.Core.Diagnostics;
 using TORVITRO.Framework.Core.Ground;
 using TORVITRO.Game;
 using TORVITRO.Game.DataSets;
@@ -26,6 +28,16 @@ namespace TORVITRO.Game.Editor
 
         public override void SetProgress(string section)
         {
+        }
+
+        protected override ILogger RegisterLogger()
+        {
+            return new DefaultLogger();
+        }
+
+        protected override IConfiguration RegisterConfig()
+        {
+            return new ConfigUtility();
         }
 
         protected override void RegisterSingletons()

@@ -89,6 +89,7 @@ namespace TORVITRO.Game
             resources.LoadAssetDatabase<WeirdoDatabase>("Data/Weirdos");
             resources.LoadAssetDatabase<MessagesDatabase>("Data/Messages");
             RegisterSingleton<ResourcesUtility>(resources);
+            RegisterSingleton<IAssetProvider>(resources);
             RegisterSingleton<MVCBase>(new GameMVC());
         }
     }

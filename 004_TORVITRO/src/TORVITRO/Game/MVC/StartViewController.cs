@@ -32,7 +32,7 @@ namespace TORVITRO.Game.MVC
             // Clearing first keeps repeated visits to this state from stacking extra listeners
             // that would load the next state more than once.
             startButton.onClick.RemoveAllListeners();
-            startButton.onClick.AddListener(() => { LoadState<ProtoState>(); });
+            startButton.onClick.AddListener(() => { MVCBase.LoadState<ProtoState>(); });
         }
 
         protected override void OnOut()
