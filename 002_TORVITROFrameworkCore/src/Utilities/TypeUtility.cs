@@ -12,8 +12,8 @@ namespace TORVITRO.Framework.Core.Utilities
     public static Dictionary<string, Assembly> assemblies;
 
     /// <summary>
-    /// Snapshot of the domain's assemblies, keyed by full name and taken on first access.
-    /// Assemblies loaded later are not seen.
+    /// Snapshot of the domain's assemblies, keyed by full name and taken on first access. An
+    /// assembly loaded twice under one name is kept once. Assemblies loaded later are not seen.
     /// </summary>
     public static Dictionary<string, Assembly> Assemblies
     {
@@ -26,7 +26,7 @@ namespace TORVITRO.Framework.Core.Utilities
         assemblies = new Dictionary<string, Assembly>();
         foreach (var assembly in AppDomain.CurrentDomain.GetAssemblies())
         {
-          assemblies.Add(assembly.FullName, assembly);
+          assemblies.TryAdd(assembly.FullName, assembly);
         }
         return assemblies;
       }
