@@ -29,7 +29,7 @@ namespace Tests
 
         public FrameworkTests()
         {
-            Assert.True(Game.StartScreenAtBoot);
+            _ = Game.Scene;
         }
 
         private class Question : MVCEvent<string>

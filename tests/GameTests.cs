@@ -1,6 +1,9 @@
 using System.Linq;
+using System.Reflection;
+using Assets.Code.GG.Game.Runtime.Code.DataSets;
 using Assets.Code.GG.Game.Runtime.Code.GameEntities;
 using Assets.Code.GG.Game.Runtime.Code.GameEntities.Archetypes;
+using Assets.Code.GG.Game.Runtime.Code.MVC.States.Proto.View;
 using Example;
 using TORVITRO.Framework.Core.Data;
 using TORVITRO.Framework.Core.Ground;
@@ -57,8 +60,7 @@ namespace Tests
             Assert.Equal(8, round.people.Count - specials.Count);
             Assert.Equal(2, specials.Distinct().Count());
             Assert.Equal("Candidates left: 10", Scene.Proto.requests.text);
-            var card = Scene.Proto.GetType().GetField("cardA", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
-                .GetValue(Scene.Proto) as Assets.Code.GG.Game.Runtime.Code.MVC.States.Proto.View.CardView;
+            var card = (CardView) typeof(ProtoViewController).GetField("cardA", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Scene.Proto);
             Assert.Equal(round.people[0].name, card.personName.text);
             Assert.Equal(string.Join("\n", round.people[0].Interests), card.stats.text);
             Assert.Equal(4, round.people[0].Interests.Count);
@@ -308,8 +310,8 @@ namespace Tests
             var resources = Game.EditorResources;
 
             Assert.Same(Resources.Load<StatDatabase>("Data/StatsDatabase"), resources.GetDatabase<StatDatabase>());
-            Assert.NotNull(resources.GetDatabaseByElement(typeof(Assets.Code.GG.Game.Runtime.Code.DataSets.FeatureEntry)));
-            Assert.Null(resources.GetDatabaseByElement(typeof(Assets.Code.GG.Game.Runtime.Code.DataSets.Message)));
+            Assert.NotNull(resources.GetDatabaseByElement(typeof(FeatureEntry)));
+            Assert.Null(resources.GetDatabaseByElement(typeof(Message)));
         }
     }
 }
