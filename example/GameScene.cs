@@ -21,6 +21,8 @@ namespace Example
         public readonly EndStateViewController End;
         public readonly Button Approve;
         public readonly Button Deny;
+        public readonly CardView CardA;
+        public readonly CardView CardB;
 
         private readonly Dictionary<string, GameObject> objects = new Dictionary<string, GameObject>();
 
@@ -38,6 +40,8 @@ namespace Example
             Start.noti.SetActive(false);
             Approve = SerializedField<Button>(Proto, "approve");
             Deny = SerializedField<Button>(Proto, "dissaprove");
+            CardA = SerializedField<CardView>(Proto, "cardA");
+            CardB = SerializedField<CardView>(Proto, "cardB");
 
             foreach (var tag in new[] { "Alien", "Widow", "TimeBoy", "Vampire" })
             {
@@ -73,8 +77,8 @@ namespace Example
 
             if (Proto.gameView.activeSelf)
             {
-                lines.Add(Card(SerializedField<CardView>(Proto, "cardA")));
-                lines.Add(Card(SerializedField<CardView>(Proto, "cardB")));
+                lines.Add(Card(CardA));
+                lines.Add(Card(CardB));
                 lines.Add($"{Proto.requests.text}, time left: {Proto.timertext.text}");
                 lines.Add($"Last message: {Proto.text.text}");
                 lines.Add($"Last bonus: {Proto.t.text}");

@@ -1,9 +1,7 @@
 using System.Linq;
-using System.Reflection;
 using Assets.Code.GG.Game.Runtime.Code.DataSets;
 using Assets.Code.GG.Game.Runtime.Code.GameEntities;
 using Assets.Code.GG.Game.Runtime.Code.GameEntities.Archetypes;
-using Assets.Code.GG.Game.Runtime.Code.MVC.States.Proto.View;
 using Example;
 using TORVITRO.Framework.Core.Data;
 using TORVITRO.Framework.Core.Ground;
@@ -60,7 +58,7 @@ namespace Tests
             Assert.Equal(8, round.people.Count - specials.Count);
             Assert.Equal(2, specials.Distinct().Count());
             Assert.Equal("Candidates left: 10", Scene.Proto.requests.text);
-            var card = (CardView) typeof(ProtoViewController).GetField("cardA", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Scene.Proto);
+            var card = Scene.CardA;
             Assert.Equal(round.people[0].name, card.personName.text);
             Assert.Equal(string.Join("\n", round.people[0].Interests), card.stats.text);
             Assert.Equal(4, round.people[0].Interests.Count);
