@@ -73,6 +73,7 @@ namespace Tests
         private class KeyedController : StateController<KeyedState, KeyedView>
         {
             public void Start(string key, IEnumerator coroutine) => StartCoroutine(key, coroutine);
+            public void Stop(string key) => StopCoroutine(key);
 
             protected override KeyedState OnCreateState() => new KeyedState();
 
@@ -198,6 +199,10 @@ namespace Tests
             EngineLoop.Run(0.1f);
             controller.Start("key", Run());
             Assert.Equal(2, runs);
+
+            controller.Stop("key");
+            controller.Start("key", Run());
+            Assert.Equal(3, runs);
         }
 
         [Fact]
@@ -308,6 +313,8 @@ namespace Tests
         {
             Assert.True(Geometry.CirclePolygonIntersection(new Vector2(2, -1), 1.5f, Square));
             Assert.False(Geometry.CirclePolygonIntersection(new Vector2(2, 2), 1, Square));
+            Assert.True(Geometry.CirclePolygonIntersection(new Vector2(-1, 2), 1.5f, Square));
+            Assert.False(Geometry.CirclePolygonIntersection(new Vector2(8, 0), 1, Square));
             Assert.False(Geometry.CircleLineIntersection(new Vector2(1, 1), new Vector2(1, 1), new Vector2(1, 1), 1));
         }
 

@@ -30,8 +30,8 @@ namespace TORVITRO.Framework.Core
     }
 
     /// <summary>
-    /// Tests only the open chain poly[0]..poly[n-1]. The closing edge is not checked, and a circle
-    /// lying fully inside the polygon without touching an edge returns false.
+    /// Tests every edge, the closing edge from poly[n-1] back to poly[0] too. A circle lying fully
+    /// inside the polygon without touching an edge returns false.
     /// </summary>
     public static bool CirclePolygonIntersection(Vector2 center, float range, List<Vector2> poly)
     {
@@ -40,9 +40,9 @@ namespace TORVITRO.Framework.Core
         return false;
       }
 
-      for (int i = 1; i < poly.Count; i++)
+      for (int i = 1; i <= poly.Count; i++)
       {
-        if (CircleLineIntersection(poly[i - 1], poly[i], center, range))
+        if (CircleLineIntersection(poly[i - 1], poly[i % poly.Count], center, range))
         {
           return true;
         }
@@ -52,8 +52,8 @@ namespace TORVITRO.Framework.Core
     }
 
     /// <summary>
-    /// Solves |point1 + t*d - center|^2 = r^2 for t and reports whether a real root exists. t is
-    /// not limited to [0,1], so this tests the infinite line through the two points.
+    /// Solves |point1 + t*d - center|^2 = r^2 for t and reports whether the roots' range meets
+    /// [0,1], so this tests the segment between the two points, not the infinite line through them.
     /// </summary>
     public static bool CircleLineIntersection(Vector2 point1, Vector2 point2, Vector2 center, float radius)
     {
@@ -67,7 +67,8 @@ namespace TORVITRO.Framework.Core
       c -= radius * radius;
       float bb4ac = b * b - 4 * a * c;
       // A zero-length segment (a == 0) counts as no intersection.
-      return !(Mathf.Abs(a) < float.Epsilon) && !(bb4ac < 0);
+      return !(Mathf.Abs(a) < float.Epsilon) && !(bb4ac < 0) &&
+        (-b - Mathf.Sqrt(bb4ac)) / (2 * a) <= 1 && (-b + Mathf.Sqrt(bb4ac)) / (2 * a) >= 0;
     }
 
   }

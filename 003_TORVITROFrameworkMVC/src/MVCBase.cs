@@ -41,6 +41,7 @@ namespace TORVITRO.Framework.MVC
         private IMVCBehaviourEngine currentEngine;
 
         private static MVCBase instance;
+        private static UnityEngine.Events.UnityAction<Scene, LoadSceneMode> sceneLoadedHandler;
         
         private MVCUpdateDriver updateDriver;
 
@@ -52,8 +53,10 @@ namespace TORVITRO.Framework.MVC
         {
             InitializeStates();
             // Views are rebound on every scene load because view controllers belong to the scene
-            // that was just loaded.
-            SceneManager.sceneLoaded += (scene, mode) =>
+            // that was just loaded. A re-initialized application drops the earlier instance's
+            // handler first.
+            SceneManager.sceneLoaded -= sceneLoadedHandler;
+            SceneManager.sceneLoaded += sceneLoadedHandler = (scene, mode) =>
             {
                 LoadViews(scene);
             };

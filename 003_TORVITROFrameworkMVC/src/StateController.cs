@@ -64,9 +64,10 @@ namespace TORVITRO.Framework.MVC
         {
             if (runningCoroutines.TryGetValue(key, out var coroutine))
             {
-                // Stopping the inner coroutine leaves its key in the map, because the wrapper is
-                // still waiting on it.
+                // The wrapper waits on the stopped coroutine and never resumes, so the key is
+                // removed here.
                 View.StopCoroutine(coroutine);
+                runningCoroutines.Remove(key);
                 return;
             }
             Logger.Warning($"Coroutine \"{key}\" does not exist!");

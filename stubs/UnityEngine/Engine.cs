@@ -41,6 +41,7 @@ namespace UnityEngine
         public static float Abs(float f) => Math.Abs(f);
         public static int Max(int a, int b) => Math.Max(a, b);
         public static int RoundToInt(float f) => (int) Math.Round(f);
+        public static float Sqrt(float f) => (float) Math.Sqrt(f);
     }
 
     public static class Random
