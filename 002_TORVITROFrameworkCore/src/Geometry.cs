@@ -66,9 +66,10 @@ namespace TORVITRO.Framework.Core
       c -= 2 * (center.x * point1.x + center.y * point1.y);
       c -= radius * radius;
       float bb4ac = b * b - 4 * a * c;
+      float root = Mathf.Sqrt(bb4ac);
       // A zero-length segment (a == 0) counts as no intersection.
       return !(Mathf.Abs(a) < float.Epsilon) && !(bb4ac < 0) &&
-        (-b - Mathf.Sqrt(bb4ac)) / (2 * a) <= 1 && (-b + Mathf.Sqrt(bb4ac)) / (2 * a) >= 0;
+        (-b - root) / (2 * a) <= 1 && (-b + root) / (2 * a) >= 0;
     }
 
   }
