@@ -48,18 +48,18 @@ namespace TORVITRO.Game.GameEntities
         /// Copies references, not contents: the stats array and interests list end up shared with
         /// the source, so editing one person's interests changes the other's. Extra is not copied.
         /// </summary>
-        public void Clone(Person clone)
+        public void Clone(Person original)
         {
-            stats = clone.stats;
-            interests = clone.interests;
-            name = clone.name;
-            eyes = clone.eyes;
-            head = clone.head;
-            hair = clone.hair;
-            mouth = clone.mouth;
-            nose = clone.nose;
-            eyebrows = clone.eyebrows;
-            body = clone.body;
+            stats = original.stats;
+            interests = original.interests;
+            name = original.name;
+            eyes = original.eyes;
+            head = original.head;
+            hair = original.hair;
+            mouth = original.mouth;
+            nose = original.nose;
+            eyebrows = original.eyebrows;
+            body = original.body;
 
     }
 
@@ -192,7 +192,7 @@ namespace TORVITRO.Game.GameEntities
         /// <summary>
         /// Applies only the extra sprite, leaving the generated face untouched.
         /// </summary>
-        public void LoadExtras1(string Key)
+        public void LoadExtraSprite(string Key)
         {
             var weirdoDatabase = Playground.Find<ResourcesUtility>().GetDatabase<WeirdoDatabase>();
             var weirdo = weirdoDatabase.Get(Key);

@@ -51,9 +51,9 @@ namespace Assets.Code.GG.Game.Runtime.Code.GameEntities.Archetypes
                 other.killed = true;
                 state.kills++;
                 Vampire v = new Vampire();
-                // The clone takes the victim's looks, then gets the vampire extras layered on.
+                // The clone takes the victim's looks, then gets the vampire's extra sprite layered on.
                 v.Clone(other);
-                v.LoadExtras1("Vampire");
+                v.LoadExtraSprite("Vampire");
                 state.people.Add(v);
                 state.people.Add(this);
                 switch (state.people.Where(p => p is Vampire).Count())
