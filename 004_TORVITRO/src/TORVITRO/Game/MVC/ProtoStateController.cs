@@ -80,18 +80,18 @@ namespace TORVITRO.Game.MVC
             }
 
             Shuffle(State.people);
-            var maxAttempts = 0;
+            var attempts = 0;
             bool personANextOnTurn = personA == State.people[0] || personA == State.people[1];
             bool personBNextOnTurn = personB == State.people[0] || personB == State.people[1];
             // Reshuffles so the pair just judged is not shown again at once. This is only tried
             // when more than 4 remain and is capped at 100 attempts, so a repeat is still
             // possible.
-            while (State.people.Count > 4 && (personANextOnTurn || personBNextOnTurn) && maxAttempts < 100)
+            while (State.people.Count > 4 && (personANextOnTurn || personBNextOnTurn) && attempts < 100)
             {
                 Shuffle(State.people);
                 personANextOnTurn = personA == State.people[0] || personA == State.people[1];
                 personBNextOnTurn = personB == State.people[0] || personB == State.people[1];
-                maxAttempts++;
+                attempts++;
             }
         }
         

@@ -42,9 +42,9 @@ namespace Assets.Code.GG.Game.Runtime.Code.GameEntities.Archetypes
             var message = Playground.Find<ResourcesUtility>().GetDatabase<MessagesDatabase>().Get(messages[Random.Range(0, messages.Length)]);
             var parsedMessage = message.message.Replace("[name]", other.name);
             state.coroutineRunner.StartCoroutine(SendMessage(state, message, parsedMessage));
-            var victim = GameObject.FindGameObjectWithTag("Widow");
-            victim.GetComponent<Animator>().SetTrigger("on");
-            victim.GetComponent<AudioSource>().Play();
+            var widow = GameObject.FindGameObjectWithTag("Widow");
+            widow.GetComponent<Animator>().SetTrigger("on");
+            widow.GetComponent<AudioSource>().Play();
             if (!killed) state.people.Add(this);
             return false;
         }
