@@ -1,4 +1,5 @@
 using System.Threading.Tasks;
+using Assets.Code.GG.Game.Runtime.Code.DataSets;
 using TORVITRO.Framework.Core.Configuration;
 using TORVITRO.Framework.Core.Data;
 using TORVITRO.Framework.Core.Diagnostics;
@@ -42,13 +43,13 @@ namespace TORVITRO.Game.Editor
 
         protected override void RegisterSingletons()
         {
-            // Register a ResourcesUtility that does not use asset bundles.
+            // Register a ResourcesUtility that does not clone its databases.
             ResourcesUtility util = new(false);
             // Both data sets are loaded before the utility is registered, so anything resolving it
             // finds stat and feature data already present.
             util.LoadAssetDatabase<StatDatabase>("Data/StatsDatabase");
-            util.LoadAssetDatabase<global::Assets.Code.GG.Game.Runtime.Code.DataSets.FeatureEntryDatabase>("Data/FeatureEntries");
-            base.RegisterSingleton(util);
+            util.LoadAssetDatabase<FeatureEntryDatabase>("Data/FeatureEntries");
+            RegisterSingleton(util);
         }
     }
 }

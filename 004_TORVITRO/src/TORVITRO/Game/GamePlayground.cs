@@ -65,15 +65,12 @@ namespace TORVITRO.Game
 
         protected override IConfiguration RegisterConfig()
         {
-            IConfiguration configUtility = new ConfigUtility();
-            
-            return configUtility;
+            return new ConfigUtility();
         }
 
         protected override ILogger RegisterLogger()
         {
-            ILogger logger = new DefaultLogger();
-            return logger;
+            return new DefaultLogger();
         }
         
         /// <summary>

@@ -32,7 +32,7 @@ namespace TORVITRO.Game.MVC
             highScore.text = high.ToString();
             retryButton.onClick.AddListener(() =>
             {
-                MVCBase.LoadState<TORVITRO.Game.MVC.StartState>();
+                MVCBase.LoadState<StartState>();
             });
             deaths.text = State.gameState.kills.ToString();
             goodChoices.text = State.gameState.score.ToString();

@@ -1,15 +1,19 @@
+using System.Collections.Generic;
+using Assets.Code.GG.Game.Runtime.Code.GameEntities.Archetypes;
+using TMPro;
 using TORVITRO.Framework.MVC;
 using TORVITRO.Game.GameEntities;
+using UnityEngine;
 
 namespace TORVITRO.Game.MVC
 {
     public class ProtoState : State
     {
-        public UnityEngine.MonoBehaviour coroutineRunner;
-        public UnityEngine.Animator messageAnimator;
-        public TMPro.TextMeshPro text;
-        public System.Collections.Generic.List<Person> happyPeople = new System.Collections.Generic.List<Person>();
-        public System.Collections.Generic.List<Person> people = new System.Collections.Generic.List<Person>();
+        public MonoBehaviour coroutineRunner;
+        public Animator messageAnimator;
+        public TextMeshPro text;
+        public List<Person> happyPeople = new List<Person>();
+        public List<Person> people = new List<Person>();
         public int score;
         public int kills;
 
@@ -28,7 +32,7 @@ namespace TORVITRO.Game.MVC
         /// </summary>
         public int GetScore()
         {
-            return (score - kills) * (happyPeople.Count + people.FindAll(p => p as Assets.Code.GG.Game.Runtime.Code.GameEntities.Archetypes.Vampire == null).Count);
+            return (score - kills) * (happyPeople.Count + people.FindAll(p => !(p is Vampire)).Count);
         }
     }
 }

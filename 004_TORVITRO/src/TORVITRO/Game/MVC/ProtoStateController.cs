@@ -152,7 +152,7 @@ namespace TORVITRO.Game.MVC
 
         protected override void OnOut()
         {
-            UnityEngine.Debug.Log($"Kills: {State.kills}, People: {State.people.FindAll(p => p as Assets.Code.GG.Game.Runtime.Code.GameEntities.Archetypes.Vampire == null).Count + State.happyPeople.Count}, Good Matches: {State.score}, Score: {State.GetScore()}");
+            Debug.Log($"Kills: {State.kills}, People: {State.people.FindAll(p => !(p is Vampire)).Count + State.happyPeople.Count}, Good Matches: {State.score}, Score: {State.GetScore()}");
         }
         protected override ProtoState OnCreateState()
         {
