@@ -303,7 +303,7 @@ namespace TORVITRO.Framework.MVC
 
             // A state whose view was never bound has a null view here, and the view.In call below
             // would then fail.
-            var (state, controller, view) = instance.states[stateType];
+            var (state, controller, view) = Instance.states[stateType];
             Instance.currentState = state;
             Instance.currentController = controller;
             Instance.currentView = view;
